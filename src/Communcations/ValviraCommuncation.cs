@@ -1,5 +1,5 @@
 using QuameRex.Models;
-using QuameRex.Models.DataServices;
+using static QuameRex.Models.DataServices;
 using QuameRex.Utilities;
 using System;
 using System.Net.Http;
@@ -222,7 +222,7 @@ namespace QuameRex.Communcations
         {
             var settingspage = config.GetValviraUrl() + $"admin/storages/{config.GetStorageId(false)}/settings"; 
             logger.info($"Opening advance storage settings page with url: {settingspage}");
-            System.Diagnostics.Process.Start(settingspage);
+            Helpers.OpenWithDefaultProgram(settingspage);
         }
 
         public bool AuthenticateNewUser(bool forcelogin)
@@ -249,7 +249,7 @@ namespace QuameRex.Communcations
             // The base URL is joined with no separator, so GetValviraUrl must end with "/". That
             // same trailing slash lets the relative "API/..." paths resolve under BaseAddress
             // instead of replacing its last segment.
-            System.Diagnostics.Process.Start($"{iconikurl}{forceseeloginas}authenticate/{token}/{id}");
+            Helpers.OpenWithDefaultProgram($"{iconikurl}{forceseeloginas}authenticate/{token}/{id}");
             logger.info("Opened browser for user to log in. Will start polling for user details");
             string url = string.Format("{0}API/auth/v1/apps/external/auth/{1}/", iconikurl, token);
             return url;

@@ -33,9 +33,9 @@ namespace QuameRex.Models
 
         private static string GenerateTemporaryConfigPath()
         {
-            // Backup names have one-second resolution. A second backup within the same second gets
-            // the same name, File.Copy refuses to overwrite it, and the backup fails.
-            string timeStamp = DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss");
+            // Milliseconds keep two backups within the same second apart, since File.Copy refuses to
+            // overwrite an existing backup.
+            string timeStamp = DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss-fff");
 
             string configPath = Path.Combine(
                                     Path.Combine(

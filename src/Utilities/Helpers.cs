@@ -196,6 +196,20 @@ namespace QuameRex.Utilities
             return false;
         }
 
+        // Opens a URL or a file with its default program. On Unix, Process.Start cannot shell-execute
+        // one, so xdg-open does it.
+        public static void OpenWithDefaultProgram(string target)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                Process.Start(new ProcessStartInfo("xdg-open", $"\"{target}\"") { UseShellExecute = false });
+            }
+            else
+            {
+                Process.Start(target);
+            }
+        }
+
         public static void UpdateStartOnBootConfig(bool enabled)
         {
             // Start on boot needs both parts: the service start mode and the per-user logon task

@@ -1,6 +1,6 @@
 using QuameRex.Communcations;
 using QuameRex.Models;
-using QuameRex.Models.DataServices;
+using static QuameRex.Models.DataServices;
 using QuameRex.Utilities;
 using System;
 using System.Diagnostics;
@@ -552,7 +552,7 @@ namespace QuameRex.Views
 
         private void initialPageErrorText_LinkClicked(object sender, LinkClickedEventArgs e)
         {
-            Process.Start(e.LinkText);
+            Helpers.OpenWithDefaultProgram(e.LinkText);
         }
     }
 }

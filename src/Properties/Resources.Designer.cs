@@ -1,0 +1,46 @@
+namespace QuameRex.Properties
+{
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "16.0.0.0")]
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+    internal class Resources
+    {
+        private static global::System.Resources.ResourceManager resourceMan;
+
+        internal static global::System.Resources.ResourceManager ResourceManager
+        {
+            get
+            {
+                if (object.ReferenceEquals(resourceMan, null))
+                {
+                    resourceMan = new global::System.Resources.ResourceManager("QuameRex.Properties.Resources", typeof(Resources).Assembly);
+                }
+                return resourceMan;
+            }
+        }
+
+        internal static System.Drawing.Bitmap loading_big
+        {
+            get
+            {
+                return ((System.Drawing.Bitmap)(ResourceManager.GetObject("loading_big")));
+            }
+        }
+
+        internal static System.Drawing.Bitmap valvira_large
+        {
+            get
+            {
+                return ((System.Drawing.Bitmap)(ResourceManager.GetObject("valvira_large")));
+            }
+        }
+
+        internal static System.Drawing.Bitmap sign_warning_icon
+        {
+            get
+            {
+                return ((System.Drawing.Bitmap)(ResourceManager.GetObject("sign_warning_icon")));
+            }
+        }
+    }
+}
