@@ -1,0 +1,54 @@
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace QuameRex.Tests
+{
+    /// <summary>
+    /// Sets the process up as stubs/start.sh does: a working folder holding the ISG's config.ini, the
+    /// Windows stand-in's folder with the ISG service registered, and stubs/bin on PATH. Each test
+    /// class derives from it, so this is done before its tests run.
+    /// </summary>
+    public abstract class TestPlace
+    {
+        internal static readonly string Repo = FindRepo();
+        internal static readonly string Work = Path.Combine(Path.GetTempPath(), "quamerex-tests-" + Guid.NewGuid().ToString("N"));
+        internal static readonly string StubDir = Path.Combine(Work, "windows");
+        internal static readonly string ConfigFile = Path.Combine(Work, "Evsaria/Valvira Storage Gateway/config.ini");
+        internal static readonly string PlainPath = Path.Combine(Repo, "stubs/bin") + ":/usr/bin:/bin";
+
+        static TestPlace()
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(ConfigFile));
+            string service = Path.Combine(StubDir, "services/ValviraStorageGatewayService");
+            Directory.CreateDirectory(service);
+            File.WriteAllText(Path.Combine(service, "status"), "Stopped");
+            File.WriteAllText(Path.Combine(service, "start-mode"), "Manual");
+            Environment.SetEnvironmentVariable("WINDOWS_STUB_DIR", StubDir);
+            Environment.SetEnvironmentVariable("PATH", PlainPath);
+            Environment.CurrentDirectory = Work;
+        }
+
+        /// <summary>Writes config.ini with these lines, after the installer's [main].</summary>
+        internal static void WriteConfig(params string[] lines)
+        {
+            File.WriteAllLines(ConfigFile, new[] { "[main]" }.Concat(lines));
+        }
+
+        internal static string ServiceState(string file) =>
+            File.ReadAllText(Path.Combine(StubDir, "services/ValviraStorageGatewayService", file)).Trim();
+
+        private static string FindRepo()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "QuameRex.sln")))
+            {
+                dir = Path.GetDirectoryName(dir.TrimEnd('/'));
+            }
+            return dir;
+        }
+    }
+}

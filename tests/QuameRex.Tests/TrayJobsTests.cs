@@ -1,0 +1,77 @@
+using QuameRex.Models;
+using QuameRex.Utilities;
+using QuameRex.Views;
+using System;
+using System.IO;
+using Xunit;
+
+namespace QuameRex.Tests
+{
+    public class TrayJobsTests : TestPlace
+    {
+        [Fact]
+        public void J1_WizardOpensWhenNotConfiguredAndNamesMissingTranscoders()
+        {
+            WriteConfig("app-id =", "storage-id =", "valvira-url = http://127.0.0.1:1/", "auth-token =");
+            Assert.False(Helpers.IsISGConfigred());
+
+            using (var wizard = new SetupWizard())
+            {
+                wizard.Show();
+                var message = wizard.Controls.Find("initialPageErrorText", true)[0];
+                Assert.True(message.Visible);
+                Assert.StartsWith("Could not load FFMPEG and ImageMagick", message.Text);
+            }
+        }
+
+        [Fact]
+        public void J10_StartOnBootSetsStartModeAndLogonTask()
+        {
+            string task = Path.Combine(StubDir, "tasks/valvira/ISGAppStartTask_" + Environment.UserName);
+
+            Helpers.UpdateStartOnBootConfig(true);
+            Assert.Equal("Automatic", ServiceState("start-mode"));
+            Assert.Contains("RunLevel=Highest", File.ReadAllText(task));
+
+            Helpers.UpdateStartOnBootConfig(false);
+            Helpers.UpdateStartOnBootConfig(false);
+            Assert.Equal("Manual", ServiceState("start-mode"));
+            Assert.False(File.Exists(task));
+        }
+
+        [Fact]
+        public void J11_StatusFollowsTheService()
+        {
+            ISGServiceHelper.Restart();
+            Assert.Equal("Running", ISGServiceHelper.GetStatus());
+        }
+
+        [Fact]
+        public void J12_IsgLogPath()
+        {
+            string data = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
+
+            WriteConfig("storage-id = abc", "log-filename = /var/log/isg.log");
+            Assert.Equal("/var/log/isg.log", new Config().GetIsgLogFilePath());
+
+            WriteConfig("storage-id = abc", "log-filename =");
+            Assert.Equal(Path.Combine(data, "Evsaria/ValviraStorageGateway/abc/valvira_storage_gateway.log"), new Config().GetIsgLogFilePath());
+
+            WriteConfig("storage-id =");
+            Assert.Equal(Path.Combine(data, "Evsaria/ValviraStorageGateway/valvira_storage_gateway_service.log"), new Config().GetIsgLogFilePath());
+        }
+
+        [Fact]
+        public void J13_StepsAreLogged()
+        {
+            string log = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Evsaria/ValviraStorageGateway/logs_tray_app.log");
+            ISGServiceHelper.GetStatus();
+            long before = File.Exists(log) ? new FileInfo(log).Length : 0;
+
+            ISGServiceHelper.Enable();
+
+            string added = File.ReadAllText(log).Substring((int)before);
+            Assert.Contains("Enabling the ISG service", added);
+        }
+    }
+}
