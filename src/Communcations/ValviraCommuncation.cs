@@ -71,7 +71,7 @@ namespace QuameRex.Communcations
             client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
             try
             {
-                var conent = new StringContent(JsonConvert.SerializeObject(Helpers.CreateStorageJson(name, mountpoint)).ToString(), Encoding.UTF8, "application/json");
+                var conent = new StringContent(JsonConvert.SerializeObject(Helpers.UpdateStorageJson(name, mountpoint)).ToString(), Encoding.UTF8, "application/json");
                 // The request is built by hand because HttpClient on .NET Framework 4.7.2 has no
                 // PatchAsync.
                 var request = new HttpRequestMessage(new HttpMethod("PATCH"), string.Format("API/files/v1/storages/{0}", storage_id)) { Content = conent };

@@ -192,7 +192,7 @@ namespace QuameRex.Views
                     this.Invoke((MethodInvoker)delegate {
                         logger.warning("No storages fnd in valvira, reverting wizard to second page");
                         MessageBox.Show(this, "There are no storages with type FILE in valvira", "No ISG storages found", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                        wizardControl.NextPage(secondPage, false);
+                        wizardControl.NextPage(secondPage, true);
                     });
                 }
                 else
