@@ -33,9 +33,9 @@ namespace QuameRex.Models
 
         private static string GenerateTemporaryConfigPath()
         {
-            // Milliseconds keep two backups within the same second apart, since File.Copy refuses to
-            // overwrite an existing backup.
-            string timeStamp = DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss-fff");
+            // Fractions of a second down to 100 ns keep two backups in a row apart, since File.Copy
+            // refuses to overwrite an existing backup.
+            string timeStamp = DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss-fffffff");
 
             string configPath = Path.Combine(
                                     Path.Combine(

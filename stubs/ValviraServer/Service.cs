@@ -87,6 +87,10 @@ namespace ValviraServer
                 return Json(200, new JObject { ["app_id"] = app["id"], ["token"] = NewToken(app), ["date_created"] = DateTime.UtcNow.ToString("o") });
             }
 
+            if (path[0] != "API")
+            {
+                return Error(404, "No such page");
+            }
             string appId = request.Headers["App-ID"];
             string token = request.Headers["Auth-Token"];
             if (token == null || !tokens.TryGetValue(token, out string tokenApp) || tokenApp != appId)

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -9,7 +10,7 @@ namespace QuameRex.Tests
 {
     /// <summary>
     /// Sets the process up as stubs/start.sh does: a working folder holding the ISG's config.ini, the
-    /// Windows stand-in's folder with the ISG service registered, and stubs/bin on PATH. Each test
+    /// Windows stand-in's folder with the ISG service registered, and stubs/bin on PATH with the browser stand-in. Each test
     /// class derives from it, so this is done before its tests run.
     /// </summary>
     public abstract class TestPlace
@@ -29,6 +30,7 @@ namespace QuameRex.Tests
             File.WriteAllText(Path.Combine(service, "start-mode"), "Manual");
             Environment.SetEnvironmentVariable("WINDOWS_STUB_DIR", StubDir);
             Environment.SetEnvironmentVariable("PATH", PlainPath);
+            Environment.SetEnvironmentVariable("BROWSER", Path.Combine(Repo, "stubs/bin/browser"));
             Environment.CurrentDirectory = Work;
         }
 
@@ -40,6 +42,18 @@ namespace QuameRex.Tests
 
         internal static string ServiceState(string file) =>
             File.ReadAllText(Path.Combine(StubDir, "services/ValviraStorageGatewayService", file)).Trim();
+
+        internal static bool WaitFor(Func<bool> condition, int seconds = 20)
+        {
+            for (var clock = System.Diagnostics.Stopwatch.StartNew(); clock.Elapsed.TotalSeconds < seconds; Thread.Sleep(100))
+            {
+                if (condition())
+                {
+                    return true;
+                }
+            }
+            return condition();
+        }
 
         private static string FindRepo()
         {

@@ -1,6 +1,5 @@
 using QuameRex.Models;
 using QuameRex.Utilities;
-using QuameRex.Views;
 using System;
 using System.IO;
 using Xunit;
@@ -15,12 +14,10 @@ namespace QuameRex.Tests
             WriteConfig("app-id =", "storage-id =", "valvira-url = http://127.0.0.1:1/", "auth-token =");
             Assert.False(Helpers.IsISGConfigred());
 
-            using (var wizard = new SetupWizard())
+            using (var wizard = new WizardDriver())
             {
-                wizard.Show();
-                var message = wizard.Controls.Find("initialPageErrorText", true)[0];
-                Assert.True(message.Visible);
-                Assert.StartsWith("Could not load FFMPEG and ImageMagick", message.Text);
+                Assert.True(wizard.Shows("initialPageErrorText"));
+                Assert.StartsWith("Could not load FFMPEG and ImageMagick", wizard.Text("initialPageErrorText"));
             }
         }
 
