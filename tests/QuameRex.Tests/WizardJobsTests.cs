@@ -1,3 +1,4 @@
+using Newtonsoft.Json.Linq;
 using QuameRex.Communcations;
 using QuameRex.Models;
 using QuameRex.Utilities;
@@ -5,8 +6,8 @@ using QuameRex.Views;
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Reflection;
-using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Xunit;
 
@@ -80,13 +81,21 @@ namespace QuameRex.Tests
             using (var wizard = new WizardDriver())
             {
                 Assert.True(wizard.ToLastPage("Studio", folder));
+                // A setting changed elsewhere, as on the advanced settings page, is left as it is.
+                var config = new Config();
+                var client = new HttpClient { BaseAddress = new Uri(server.Url) };
+                client.DefaultRequestHeaders.Add("App-ID", config.GetAppId());
+                client.DefaultRequestHeaders.Add("Auth-Token", config.GetAuthToken());
+                string storagePath = "API/files/v1/storages/" + config.GetStorageId();
+                client.SendAsync(new HttpRequestMessage(new HttpMethod("PATCH"), storagePath) { Content = new StringContent("{\"settings\": {\"scan\": false}}") }).Wait();
                 wizard.Press("Back");
                 Assert.True(wizard.FillNewStorage("Studio B", otherFolder));
 
                 Assert.NotNull(server.Served("PATCH /API/files/v1/storages/"));
-                var storage = new ValviraCommuncation().GetStorages().objects.Single();
-                Assert.Equal("Studio B", storage.name);
-                Assert.Equal(otherFolder, storage.settings.mount_point);
+                var storage = JObject.Parse(client.GetStringAsync("API/files/v1/storages/?method=FILE").Result)["objects"].Single();
+                Assert.Equal("Studio B", (string)storage["name"]);
+                Assert.Equal(otherFolder, (string)storage["settings"]["mount_point"]);
+                Assert.False((bool)storage["settings"]["scan"]);
             }
         }
 
