@@ -38,12 +38,10 @@ namespace Microsoft.Win32.TaskScheduler
         {
             Path = path;
             Arguments = arguments;
-            WorkingDirectory = workingDirectory;
         }
 
         public string Path { get; }
         public string Arguments { get; }
-        public string WorkingDirectory { get; }
     }
 
     public class RegistrationInfo

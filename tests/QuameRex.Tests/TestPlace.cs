@@ -24,10 +24,9 @@ namespace QuameRex.Tests
         static TestPlace()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(ConfigFile));
-            string service = Path.Combine(StubDir, "services/ValviraStorageGatewayService");
-            Directory.CreateDirectory(service);
-            File.WriteAllText(Path.Combine(service, "status"), "Stopped");
-            File.WriteAllText(Path.Combine(service, "start-mode"), "Manual");
+            Directory.CreateDirectory(Path.GetDirectoryName(ServiceFile("status")));
+            File.WriteAllText(ServiceFile("status"), "Stopped");
+            File.WriteAllText(ServiceFile("start-mode"), "Manual");
             Environment.SetEnvironmentVariable("WINDOWS_STUB_DIR", StubDir);
             Environment.SetEnvironmentVariable("PATH", PlainPath);
             Environment.SetEnvironmentVariable("BROWSER", Path.Combine(Repo, "stubs/bin/browser"));
@@ -40,8 +39,11 @@ namespace QuameRex.Tests
             File.WriteAllLines(ConfigFile, new[] { "[main]" }.Concat(lines));
         }
 
-        internal static string ServiceState(string file) =>
-            File.ReadAllText(Path.Combine(StubDir, "services/ValviraStorageGatewayService", file)).Trim();
+        /// <summary>A file of the ISG service in the Windows stand-in's folder: status or start-mode.</summary>
+        internal static string ServiceFile(string file) =>
+            Path.Combine(StubDir, "services/ValviraStorageGatewayService", file);
+
+        internal static string ServiceState(string file) => File.ReadAllText(ServiceFile(file)).Trim();
 
         internal static bool WaitFor(Func<bool> condition, int seconds = 20)
         {

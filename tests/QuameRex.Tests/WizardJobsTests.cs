@@ -165,7 +165,7 @@ namespace QuameRex.Tests
             {
                 Assert.True(wizard.ToLastPage("Studio", folder));
                 string storageId = new ValviraCommuncation().GetStorages().objects.Single().id;
-                File.WriteAllText(Path.Combine(StubDir, "services/ValviraStorageGatewayService/status"), "Stopped");
+                File.WriteAllText(ServiceFile("status"), "Stopped");
                 int before = Directory.GetFiles(backups).Length;
                 wizard.Press("Finish");
 
@@ -190,7 +190,7 @@ namespace QuameRex.Tests
                 Assert.True(wizard.ToLastPage("Studio", folder));
                 string appId = new ValviraCommuncation().CreateApplication("configured", defaultUser).id;
                 WriteConfig($"app-id = {appId}", "storage-id =", $"valvira-url = {server.Url}", "auth-token =");
-                File.WriteAllText(Path.Combine(StubDir, "services/ValviraStorageGatewayService/status"), "Stopped");
+                File.WriteAllText(ServiceFile("status"), "Stopped");
                 wizard.Press("Finish");
 
                 Assert.True(WaitFor(() => ServiceState("status") == "Running"));
