@@ -1,3 +1,4 @@
+using System;
 using System.Management;
 using System.ServiceProcess;
 using System.Threading;
@@ -44,6 +45,10 @@ namespace QuameRex.Utilities
         {
             logger.info("Stopping the ISG service");
             ServiceController controller = GetService();
+            if (controller == null)
+            {
+                return;
+            }
             controller.Stop();
 
             int loopCount = 0;
@@ -67,6 +72,10 @@ namespace QuameRex.Utilities
         {
             logger.info("Starting the ISG service");
             ServiceController controller = GetService();
+            if (controller == null)
+            {
+                return;
+            }
             controller.Start();
 
             int loopCount = 0;
@@ -90,8 +99,13 @@ namespace QuameRex.Utilities
         {
             logger.info("Restarting the ISG service");
             ServiceController controller = GetService();
+            if (controller == null)
+            {
+                return;
+            }
 
-            // First, stop. Then, start
+            // First, stop. Then, start. Refresh, since the cached status may be out of date.
+            controller.Refresh();
             if (controller.Status == ServiceControllerStatus.Running)
             {
                 Stop();
@@ -103,13 +117,22 @@ namespace QuameRex.Utilities
         {
             logger.info("Enabling the ISG service");
             ServiceController controller = GetService();
+            if (controller == null)
+            {
+                return;
+            }
 
             // ServiceController in .NET Framework cannot change the start type, so the WMI
             // Win32_Service ChangeStartMode method is used, with the service name quoted into the
             // object path.
             using (ManagementObject obj = new ManagementObject($"Win32_Service.Name=\"{controller.ServiceName}\""))
             {
-                obj.InvokeMethod("ChangeStartMode", new object[] { "Automatic" });
+                object result = obj.InvokeMethod("ChangeStartMode", new object[] { "Automatic" });
+                // A nonzero return code from WMI means the start mode was not changed.
+                if (Convert.ToUInt32(result) != 0)
+                {
+                    logger.error($"FATAL ERROR: Was not able to change the ISG start mode to Automatic. Return code: {result}");
+                }
             }
         }
 
@@ -117,12 +140,20 @@ namespace QuameRex.Utilities
         {
             logger.info("Disable the ISG service");
             ServiceController controller = GetService();
+            if (controller == null)
+            {
+                return;
+            }
 
             using (ManagementObject obj = new ManagementObject($"Win32_Service.Name=\"{controller.ServiceName}\""))
             {
                 // "Manual" rather than "Disabled", so the service can still be started on demand
                 // through Start.
-                obj.InvokeMethod("ChangeStartMode", new object[] { "Manual" });
+                object result = obj.InvokeMethod("ChangeStartMode", new object[] { "Manual" });
+                if (Convert.ToUInt32(result) != 0)
+                {
+                    logger.error($"FATAL ERROR: Was not able to change the ISG start mode to Manual. Return code: {result}");
+                }
             }
         }
 
@@ -130,6 +161,10 @@ namespace QuameRex.Utilities
         {
             // Refresh and recheck current status
             ServiceController serviceController = GetService();
+            if (serviceController == null)
+            {
+                return false;
+            }
             serviceController.Refresh();
 
             if (serviceController.Status == ServiceControllerStatus.Running)
@@ -143,6 +178,10 @@ namespace QuameRex.Utilities
         {
             // Refresh and recheck current status
             ServiceController serviceController = GetService();
+            if (serviceController == null)
+            {
+                return "Not found";
+            }
             serviceController.Refresh();
 
             return serviceController.Status.ToString();

@@ -2,6 +2,7 @@ using QuameRex.Models;
 using QuameRex.Utilities;
 using System;
 using System.IO;
+using System.Reflection;
 using Xunit;
 
 namespace QuameRex.Tests
@@ -41,6 +42,23 @@ namespace QuameRex.Tests
         {
             ISGServiceHelper.Restart();
             Assert.Equal("Running", ISGServiceHelper.GetStatus());
+
+            // Without the service installed nothing throws, and it is not running.
+            string service = Path.GetDirectoryName(ServiceFile("status"));
+            FieldInfo found = typeof(ISGServiceHelper).GetField("_isgServiceController", BindingFlags.NonPublic | BindingFlags.Static);
+            Directory.Move(service, service + ".removed");
+            found.SetValue(null, null);
+            try
+            {
+                ISGServiceHelper.Restart();
+                Assert.False(ISGServiceHelper.IsRunning());
+                Assert.Equal("Not found", ISGServiceHelper.GetStatus());
+            }
+            finally
+            {
+                Directory.Move(service + ".removed", service);
+                found.SetValue(null, null);
+            }
         }
 
         [Fact]
