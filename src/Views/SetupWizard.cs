@@ -150,11 +150,17 @@ namespace QuameRex.Views
         }
 
         /// <summary>
-        /// Not cancelled, so the designer NextPage (lastPage) is used. lastPage_Initialize reads
+        /// Not cancelled once a storage is selected, so the designer NextPage (lastPage) is used. lastPage_Initialize reads
         /// storageName and storageLocalFolder, so they are set here first.
         /// </summary>
         private void existingStoragePage_Commit(object sender, AeroWizard.WizardPageConfirmEventArgs e)
         {
+            // Nothing is selected while the list loads or when it is empty, so stay on the page.
+            if (existingStoragesDropdown.SelectedItem == null)
+            {
+                e.Cancel = true;
+                return;
+            }
             var selectedStorage = GetSelectedStorage();
             config.SaveStorageToMemory(selectedStorage, false);
             storageName = selectedStorage.name;
@@ -187,7 +193,7 @@ namespace QuameRex.Views
                 }
 
                 storages = Task.Run(() => ic.GetStorages()).GetAwaiter().GetResult();
-                if (storages.objects == null)
+                if (storages.objects == null || storages.objects.Length == 0)
                 {
                     this.Invoke((MethodInvoker)delegate {
                         logger.warning("No storages fnd in valvira, reverting wizard to second page");
@@ -225,10 +231,10 @@ namespace QuameRex.Views
         /// </summary>
         private void lastPage_Finished(object sender, EventArgs e)
         {
+            // This must be set before the dispose handler checks it, or closing the form after
+            // Finish would delete the storage and clear the config in memory.
+            wizardFinished = true;
             Task.Factory.StartNew(() => {
-                // This must be set before the dispose handler checks it, or closing the form after
-                // Finish would delete the storage and clear the config in memory.
-                wizardFinished = true;
                 string appId = config.GetAppId(true);
                 if (appId == "")
                 {
@@ -314,14 +320,18 @@ namespace QuameRex.Views
             Appplication newApp = ic.CreateApplication(storageName, currentUser.id);
             if (newApp.id == null)
             {
-                MessageBox.Show(this, "Configuration error", "Failed to create a new app in valvira", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                this.Invoke((MethodInvoker)delegate {
+                    MessageBox.Show(this, "Failed to create a new app in valvira", "Configuration error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                });
                 return false;
             }
             // Create a new token
             AuthInfo newToperk = ic.CreateToken(newApp.id);
             if (newToperk.token == null)
             {
-                MessageBox.Show(this, "Configuration error", "Failed to create a new token in valvira", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                this.Invoke((MethodInvoker)delegate {
+                    MessageBox.Show(this, "Failed to create a new token in valvira", "Configuration error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                });
                 return false;
             }
             config.SaveCredentialsToMemory(newToperk);
@@ -414,7 +424,7 @@ namespace QuameRex.Views
         {
             loadingSpinnerNewStorage.Visible = true;
             Task.Factory.StartNew(() => {
-                bool storageCreated = Task.Run(() => ic.CreateNewStorage(storageName, localFolderInput.Text)).GetAwaiter().GetResult();
+                bool storageCreated = Task.Run(() => ic.CreateNewStorage(storageName, storageLocalFolder)).GetAwaiter().GetResult();
                 if (storageCreated)
                 {
                     bool localTranscodersSetup = Task.Run(() => ic.SetupDefaultLocalTranscoder(is_ffmpeg_setup_locally, is_imagemagick_setup_locally)).GetAwaiter().GetResult();
@@ -438,6 +448,7 @@ namespace QuameRex.Views
                     this.Invoke((MethodInvoker)delegate {
                         MessageBox.Show(this, "Could not create storage in valvira. See logs for more information.", "Failed to create storage", MessageBoxButtons.OK, MessageBoxIcon.Error);
                         // Sends the user back to the first page after a failed create.
+                        newStoragePage.AllowNext = true;
                         wizardControl.RestartPages();
                     });
                 }
@@ -466,6 +477,7 @@ namespace QuameRex.Views
                     this.Invoke((MethodInvoker)delegate {
                         MessageBox.Show(this, "Could not update storage in valvira. See logs for more information.", "Failed to update storage", MessageBoxButtons.OK, MessageBoxIcon.Error);
                         // Sends the user back to the first page after a failed update.
+                        newStoragePage.AllowNext = true;
                         wizardControl.RestartPages();
                     });
                 }

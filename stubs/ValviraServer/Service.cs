@@ -116,7 +116,7 @@ namespace ValviraServer
                     .Where(s => (string)s["method"] == request.QueryString["method"])
                     .OrderBy(s => (string)s["name"], StringComparer.Ordinal)
                     .ToList();
-                return Json(200, listed.Count == 0 ? new JObject() : new JObject { ["objects"] = new JArray(listed) });
+                return Json(200, new JObject { ["objects"] = new JArray(listed) });
             }
             if (Is(request, path, "PATCH", "API/files/v1/storages/*"))
             {

@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -71,6 +72,7 @@ namespace QuameRex.Tests
 
                 Assert.Equal("Failed to create storage", wizard.CloseMessageBox());
                 Assert.True(wizard.WaitForPage("initialPage"));
+                Assert.True(wizard.ToLastPage("Studio", folder));
             }
         }
 
@@ -113,7 +115,13 @@ namespace QuameRex.Tests
                 wizard.Press("Back");
                 wizard.Press("Back");
                 wizard.Do(() => ((RadioButton)wizard.Find("existingStorage")).Checked = true);
-                wizard.Press("Next");
+                // Next again before the list has loaded stays on the page.
+                wizard.Do(() =>
+                {
+                    wizard.Press("Next");
+                    wizard.Press("Next");
+                });
+                Assert.Equal("existingStoragePage", wizard.Page);
 
                 Assert.NotNull(server.Served("DELETE /API/files/v1/storages/"));
                 Assert.True(WaitFor(() => wizard.On(() => ((ComboBox)wizard.Find("existingStoragesDropdown")).SelectedItem as string) == "Remote"));
@@ -167,7 +175,18 @@ namespace QuameRex.Tests
                 string storageId = new ValviraCommuncation().GetStorages().objects.Single().id;
                 File.WriteAllText(ServiceFile("status"), "Stopped");
                 int before = Directory.GetFiles(backups).Length;
-                wizard.Press("Finish");
+                // The window is closed right after Finish, while every worker thread is still busy.
+                var busy = new ManualResetEventSlim();
+                for (int i = 0; i < 100; i++)
+                {
+                    ThreadPool.QueueUserWorkItem(_ => busy.Wait());
+                }
+                wizard.Do(() =>
+                {
+                    wizard.Press("Finish");
+                    wizard.Form.Close();
+                });
+                busy.Set();
 
                 Assert.True(WaitFor(() => ServiceState("status") == "Running"));
                 var config = new Config();
@@ -176,6 +195,7 @@ namespace QuameRex.Tests
                 Assert.Equal(storageId, config.GetStorageId(true));
                 Assert.Equal(server.Url, config.GetValviraUrl());
                 Assert.Equal(before + 1, Directory.GetFiles(backups).Length);
+                Assert.Equal(0, server.Count("DELETE "));
             }
         }
 
