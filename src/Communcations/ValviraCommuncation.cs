@@ -115,9 +115,10 @@ namespace QuameRex.Communcations
             client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
             try
             {
-                // Asks only for FILE storages sorted by name, one page of at most 100. On any
-                // exception the empty Storages created above is returned.
+                // Asks only for FILE storages sorted by name, one page of at most 100. On an error
+                // status or any exception the empty Storages created above is returned.
                 var response = client.GetAsync("API/files/v1/storages/?sort=name,asc&method=FILE&per_page=100").Result;
+                response.EnsureSuccessStatusCode();
                 DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(Storages));
                 using (var responseStream = response.Content.ReadAsStreamAsync().Result)
                 {

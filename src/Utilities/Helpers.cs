@@ -151,7 +151,7 @@ namespace QuameRex.Utilities
 
         private static string ExecuteCMDCommandAndReturnError(string arguments)
         {
-            Process process = new Process
+            using (Process process = new Process
             {
                 StartInfo =
                 {
@@ -162,16 +162,18 @@ namespace QuameRex.Utilities
                     Arguments = arguments,
                     WindowStyle = ProcessWindowStyle.Hidden
                 }
-            };
-            process.Start();
+            })
+            {
+                process.Start();
 
-            // Standard error is read to the end before waiting, so the child cannot stall on a
-            // full pipe while this thread waits for it to exit.
-            string error = process.StandardError.ReadToEnd();
+                // Standard error is read to the end before waiting, so the child cannot stall on a
+                // full pipe while this thread waits for it to exit.
+                string error = process.StandardError.ReadToEnd();
 
-            process.WaitForExit();
+                process.WaitForExit();
 
-            return error;
+                return error;
+            }
         }
 
         public static bool IsFFMPEGSetup()
