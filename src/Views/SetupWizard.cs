@@ -150,8 +150,8 @@ namespace QuameRex.Views
         }
 
         /// <summary>
-        /// Not cancelled once a storage is selected, so the designer NextPage (lastPage) is used. lastPage_Initialize reads
-        /// storageName and storageLocalFolder, so they are set here first.
+        /// Not cancelled once a storage is selected, so the designer NextPage (lastPage) is used.
+        /// lastPage_Initialize reads storageName and storageLocalFolder, so they are set here first.
         /// </summary>
         private void existingStoragePage_Commit(object sender, AeroWizard.WizardPageConfirmEventArgs e)
         {
