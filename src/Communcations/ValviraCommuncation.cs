@@ -44,8 +44,8 @@ namespace QuameRex.Communcations
             client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
             try
             {                
-                var conent = new StringContent(JsonConvert.SerializeObject(Helpers.CreateStorageJson(name, mountpoint)).ToString(), Encoding.UTF8, "application/json");
-                var task = client.PostAsync("API/files/v1/storages/", conent);
+                var content = new StringContent(JsonConvert.SerializeObject(Helpers.CreateStorageJson(name, mountpoint)), Encoding.UTF8, "application/json");
+                var task = client.PostAsync("API/files/v1/storages/", content);
                 var response = task.Result;                
                 // Throws on a non-2xx status, so the catch logs it and returns false before
                 // anything is saved.
@@ -71,10 +71,10 @@ namespace QuameRex.Communcations
             client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
             try
             {
-                var conent = new StringContent(JsonConvert.SerializeObject(Helpers.UpdateStorageJson(name, mountpoint)).ToString(), Encoding.UTF8, "application/json");
+                var content = new StringContent(JsonConvert.SerializeObject(Helpers.UpdateStorageJson(name, mountpoint)), Encoding.UTF8, "application/json");
                 // The request is built by hand because HttpClient on .NET Framework 4.7.2 has no
                 // PatchAsync.
-                var request = new HttpRequestMessage(new HttpMethod("PATCH"), string.Format("API/files/v1/storages/{0}", storage_id)) { Content = conent };
+                var request = new HttpRequestMessage(new HttpMethod("PATCH"), string.Format("API/files/v1/storages/{0}", storage_id)) { Content = content };
                 var task = client.SendAsync(request);
                 var response = task.Result;
                 response.EnsureSuccessStatusCode();
@@ -132,10 +132,10 @@ namespace QuameRex.Communcations
             return storages;
         }
 
-        public bool SetupDefaultLocalTranscoder(Boolean addFMMPEG, Boolean addImageMagick)
+        public bool SetupDefaultLocalTranscoder(Boolean addFFMPEG, Boolean addImageMagick)
         {
             // Nothing was requested, so this returns success without any network call.
-            if (!addFMMPEG && !addImageMagick)
+            if (!addFFMPEG && !addImageMagick)
             {
                 return true;
             }
@@ -150,7 +150,7 @@ namespace QuameRex.Communcations
                     Transcoders transcoders = (Transcoders)serializer.ReadObject(responseStream);
                     // These flags mean "this kind is already handled". A kind that was not
                     // requested starts as true, so it is never added.
-                    var fileMAP = !addFMMPEG;
+                    var ffmpeg = !addFFMPEG;
                     var imageMagick = !addImageMagick;
 
                     bool allgood = true;
@@ -162,14 +162,14 @@ namespace QuameRex.Communcations
                         if (t.settings.local)
                         {
                             //add the first local ffmpeg transcoder
-                            if (!fileMAP && t.type.ToLower() == "ffmpeg")
+                            if (!ffmpeg && t.type.ToLower() == "ffmpeg")
                             {
 
                                 if(!AddTranscoder(t))
                                 {
                                     allgood = false;
                                 }
-                                fileMAP = true;
+                                ffmpeg = true;
 
                             } //add the first local image magick transcoder
                             else if (!imageMagick && t.type.ToLower() == "imagemagick")
@@ -180,7 +180,7 @@ namespace QuameRex.Communcations
                                 }
                                 imageMagick = true;
                             } // if we found the first ffmpeg and imagemagic transcoder no need to continue parsing in this loop
-                            else if (fileMAP && imageMagick)
+                            else if (ffmpeg && imageMagick)
                             {
                                 break;
                             }
@@ -206,8 +206,8 @@ namespace QuameRex.Communcations
             {
                 // The PUT body is empty JSON. The storage id and transcoder id in the path carry
                 // the whole request.
-                var conent = new StringContent("", Encoding.UTF8, "application/json");
-                var task = client.PutAsync(location, conent);
+                var content = new StringContent("", Encoding.UTF8, "application/json");
+                var task = client.PutAsync(location, content);
                 task.Result.EnsureSuccessStatusCode();
                 logger.info($"Added transcoder: {transcoder.id} to storage: {config.GetStorageId(false)}");
                 return true;
@@ -234,7 +234,7 @@ namespace QuameRex.Communcations
 
         private string OpenBrowserForLogin(bool forceLogin)
         {
-            string iconikurl = config.GetValviraUrl();
+            string valviraUrl = config.GetValviraUrl();
             var id = Helpers.getAppInstanceId();
             // The same 64-character token goes into both the browser URL and the polling URL
             // returned below. This is how the service matches the sign-in to this poll.
@@ -250,9 +250,9 @@ namespace QuameRex.Communcations
             // The base URL is joined with no separator, so GetValviraUrl must end with "/". That
             // same trailing slash lets the relative "API/..." paths resolve under BaseAddress
             // instead of replacing its last segment.
-            Helpers.OpenWithDefaultProgram($"{iconikurl}{forceseeloginas}authenticate/{token}/{id}");
+            Helpers.OpenWithDefaultProgram($"{valviraUrl}{forceseeloginas}authenticate/{token}/{id}");
             logger.info("Opened browser for user to log in. Will start polling for user details");
-            string url = string.Format("{0}API/auth/v1/apps/external/auth/{1}/", iconikurl, token);
+            string url = string.Format("{0}API/auth/v1/apps/external/auth/{1}/", valviraUrl, token);
             return url;
         }
 
@@ -323,8 +323,8 @@ namespace QuameRex.Communcations
             client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
             try
             {
-                var conent = new StringContent(JsonConvert.SerializeObject(Helpers.CreateApplicationJson(name, user_id)).ToString(), Encoding.UTF8, "application/json");
-                var task = client.PostAsync("API/auth/v1/apps/", conent);
+                var content = new StringContent(JsonConvert.SerializeObject(Helpers.CreateApplicationJson(name, user_id)), Encoding.UTF8, "application/json");
+                var task = client.PostAsync("API/auth/v1/apps/", content);
                 var response = task.Result;
                 response.EnsureSuccessStatusCode();
                 DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(Appplication));
@@ -350,8 +350,8 @@ namespace QuameRex.Communcations
             string location = string.Format("API/auth/v1/apps/{0}/token/", app_id);
             try
             {
-                var conent = new StringContent("", Encoding.UTF8, "application/json");
-                var task = client.PostAsync(location, conent);
+                var content = new StringContent("", Encoding.UTF8, "application/json");
+                var task = client.PostAsync(location, content);
                 var response = task.Result;
                 response.EnsureSuccessStatusCode();
                 DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(AuthInfo));
