@@ -15,7 +15,7 @@ namespace QuameRex.Views
     public partial class SetupWizard : Form
     {
         Logger logger = new Logger();
-        ValviraCommuncation ic = new ValviraCommuncation();
+        ValviraCommuncation valvira = new ValviraCommuncation();
         Config config = new Config();
         User currentUser = new User();
         Storages storages = new Storages();
@@ -60,10 +60,10 @@ namespace QuameRex.Views
                 });
                 // The wait blocks this worker thread, not the UI thread, so the form keeps
                 // painting.
-                bool authenticated = Task.Run(() => ic.AuthenticateNewUser(forcelogin)).GetAwaiter().GetResult();
+                bool authenticated = Task.Run(() => valvira.AuthenticateNewUser(forcelogin)).GetAwaiter().GetResult();
                 if (authenticated)
                 {
-                    currentUser = ic.GetCurrentUser();
+                    currentUser = valvira.GetCurrentUser();
                     // Only the type "power", in any letter case, may go on; a null type counts as
                     // not power.
                     if (currentUser.type != null && currentUser.type.ToLower() == "power")
@@ -188,11 +188,11 @@ namespace QuameRex.Views
                 // again.
                 if (config.StorageCreatedThisSession)
                 {
-                    deleted_storage_id = ic.DeleteStorage();
+                    deleted_storage_id = valvira.DeleteStorage();
                     config.StorageCreatedThisSession = false;
                 }
 
-                storages = Task.Run(() => ic.GetStorages()).GetAwaiter().GetResult();
+                storages = Task.Run(() => valvira.GetStorages()).GetAwaiter().GetResult();
                 if (storages.objects == null || storages.objects.Length == 0)
                 {
                     this.Invoke((MethodInvoker)delegate {
@@ -246,7 +246,7 @@ namespace QuameRex.Views
                 }
                 else
                 {
-                    Appplication appInValvira = ic.GetAppplication(appId);
+                    Appplication appInValvira = valvira.GetAppplication(appId);
                     // An app id from config.ini is reused only when its default user is the
                     // signed-in user; otherwise a new app and token are made.
                     if (appInValvira.default_user_id != currentUser.id)
@@ -268,7 +268,7 @@ namespace QuameRex.Views
                         {
                             // Listing storages doubles as a token check: null objects counts as a
                             // rejected token.
-                            if (ic.GetStorages().objects == null)
+                            if (valvira.GetStorages().objects == null)
                             {
                                 logger.info("invalid token from config.ini, will create a new one.");
                                 CreateNewTokenForApp(appInValvira.id);
@@ -306,7 +306,7 @@ namespace QuameRex.Views
 
         private void CreateNewTokenForApp(string app_id)
         {
-            AuthInfo newToken = ic.CreateToken(app_id);
+            AuthInfo newToken = valvira.CreateToken(app_id);
             config.SaveCredentialsToMemory(newToken);
         }
 
@@ -317,7 +317,7 @@ namespace QuameRex.Views
         private bool CreateNewAppAndToken()
         {
             // Create a new app
-            Appplication newApp = ic.CreateApplication(storageName, currentUser.id);
+            Appplication newApp = valvira.CreateApplication(storageName, currentUser.id);
             if (newApp.id == null)
             {
                 this.Invoke((MethodInvoker)delegate {
@@ -326,15 +326,15 @@ namespace QuameRex.Views
                 return false;
             }
             // Create a new token
-            AuthInfo newToperk = ic.CreateToken(newApp.id);
-            if (newToperk.token == null)
+            AuthInfo newToken = valvira.CreateToken(newApp.id);
+            if (newToken.token == null)
             {
                 this.Invoke((MethodInvoker)delegate {
                     MessageBox.Show(this, "Failed to create a new token in valvira", "Configuration error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 });
                 return false;
             }
-            config.SaveCredentialsToMemory(newToperk);
+            config.SaveCredentialsToMemory(newToken);
             return true;
         }
 
@@ -350,7 +350,7 @@ namespace QuameRex.Views
                 Task.Factory.StartNew(() => {
                     if (config.StorageCreatedThisSession)
                     {
-                        ic.DeleteStorage();
+                        valvira.DeleteStorage();
                         config.StorageCreatedThisSession = false;
                     }
                     config.ResetMemory();
@@ -414,7 +414,7 @@ namespace QuameRex.Views
 
         private void AdvancedSettingsBtn_Click(object sender, EventArgs e)
         {
-            ic.OpenStorageSettingsPage();
+            valvira.OpenStorageSettingsPage();
         }
 
         /// <summary>
@@ -424,10 +424,10 @@ namespace QuameRex.Views
         {
             loadingSpinnerNewStorage.Visible = true;
             Task.Factory.StartNew(() => {
-                bool storageCreated = Task.Run(() => ic.CreateNewStorage(storageName, storageLocalFolder)).GetAwaiter().GetResult();
+                bool storageCreated = Task.Run(() => valvira.CreateNewStorage(storageName, storageLocalFolder)).GetAwaiter().GetResult();
                 if (storageCreated)
                 {
-                    bool localTranscodersSetup = Task.Run(() => ic.SetupDefaultLocalTranscoder(is_ffmpeg_setup_locally, is_imagemagick_setup_locally)).GetAwaiter().GetResult();
+                    bool localTranscodersSetup = Task.Run(() => valvira.SetupDefaultLocalTranscoder(is_ffmpeg_setup_locally, is_imagemagick_setup_locally)).GetAwaiter().GetResult();
                     // A transcoder failure is only a warning; the wizard still goes on to the last
                     // page.
                     if (!localTranscodersSetup)
@@ -462,7 +462,7 @@ namespace QuameRex.Views
         {
             Task.Factory.StartNew(() => {
                 // Uses the storage id kept in config from the create earlier in this session.
-                bool storage_updated = Task.Run(() => ic.UpdateStorage(storageName, storageLocalFolder, config.GetStorageId(false))).GetAwaiter().GetResult();
+                bool storage_updated = Task.Run(() => valvira.UpdateStorage(storageName, storageLocalFolder, config.GetStorageId(false))).GetAwaiter().GetResult();
                 if (storage_updated)
                 {
                     // If storage was updated go to the last page of the wizard.
@@ -509,15 +509,15 @@ namespace QuameRex.Views
         /// </summary>
         private Models.DataServices.Storage GetSelectedStorage()
         {
-            Models.DataServices.Storage sotrage = new Models.DataServices.Storage();
+            Models.DataServices.Storage storage = new Models.DataServices.Storage();
             foreach (var item in storages.objects)
             {
                 if (item.name == existingStoragesDropdown.SelectedItem.ToString())
                 {
-                    sotrage = item;
+                    storage = item;
                 }
             }
-            return sotrage;
+            return storage;
         }
 
         /// <summary>
