@@ -28,7 +28,6 @@ namespace QuameRex.Utilities
         {
             // Query Windows OS for the currently logged in user
             string wi = WindowsIdentity.GetCurrent().Name;
-            WindowsIdentity wid = WindowsIdentity.GetCurrent();
 
             // Get expected task name based on username of user
             string taskName = GetTaskName();
