@@ -10,7 +10,7 @@ namespace QuameRex.Tests
     public class TrayJobsTests : TestPlace
     {
         [Fact]
-        public void J1_WizardOpensWhenNotConfiguredAndNamesMissingTranscoders()
+        public void WizardOpensWhenNotConfiguredAndNamesMissingTranscoders()
         {
             WriteConfig("app-id =", "storage-id =", "valvira-url = http://127.0.0.1:1/", "auth-token =");
             Assert.False(Helpers.IsISGConfigred());
@@ -23,7 +23,7 @@ namespace QuameRex.Tests
         }
 
         [Fact]
-        public void J10_StartOnBootSetsStartModeAndLogonTask()
+        public void StartOnBootSetsStartModeAndLogonTask()
         {
             string task = Path.Combine(StubDir, "tasks/valvira/ISGAppStartTask_" + Environment.UserName);
 
@@ -38,7 +38,7 @@ namespace QuameRex.Tests
         }
 
         [Fact]
-        public void J11_StatusFollowsTheService()
+        public void StatusFollowsTheService()
         {
             ISGServiceHelper.Restart();
             Assert.Equal("Running", ISGServiceHelper.GetStatus());
@@ -62,7 +62,7 @@ namespace QuameRex.Tests
         }
 
         [Fact]
-        public void J12_IsgLogPath()
+        public void IsgLogPath()
         {
             string data = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
 
@@ -77,7 +77,7 @@ namespace QuameRex.Tests
         }
 
         [Fact]
-        public void J13_StepsAreLogged()
+        public void StepsAreLogged()
         {
             string log = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Evsaria/ValviraStorageGateway/logs_tray_app.log");
             ISGServiceHelper.GetStatus();

@@ -20,7 +20,7 @@ namespace QuameRex.Tests
         private readonly string otherFolder = Directory.CreateDirectory(Path.Combine(Work, "other share")).FullName;
 
         [Fact]
-        public void J2_OnlyAPowerUserGoesOn()
+        public void OnlyAPowerUserGoesOn()
         {
             using (var server = new ValviraServerProcess("viewer=standard", "admin=power"))
             using (var wizard = new WizardDriver())
@@ -35,7 +35,7 @@ namespace QuameRex.Tests
         }
 
         [Fact]
-        public void J3_NewStorageFormIsCheckedThenCreated()
+        public void NewStorageFormIsCheckedThenCreated()
         {
             using (var server = new ValviraServerProcess())
             using (var wizard = new WizardDriver())
@@ -60,7 +60,7 @@ namespace QuameRex.Tests
         }
 
         [Fact]
-        public void J3_RefusedCreateRestartsTheWizard()
+        public void RefusedCreateRestartsTheWizard()
         {
             using (var server = new ValviraServerProcess())
             using (var wizard = new WizardDriver())
@@ -77,7 +77,7 @@ namespace QuameRex.Tests
         }
 
         [Fact]
-        public void J4_BackAndChangeUpdatesTheSameStorage()
+        public void BackAndChangeUpdatesTheSameStorage()
         {
             using (var server = new ValviraServerProcess())
             using (var wizard = new WizardDriver())
@@ -102,7 +102,7 @@ namespace QuameRex.Tests
         }
 
         [Fact]
-        public void J5_ChoosingExistingDropsTheSessionsStorage()
+        public void ChoosingExistingDropsTheSessionsStorage()
         {
             using (var server = new ValviraServerProcess())
             using (var wizard = new WizardDriver())
@@ -136,7 +136,7 @@ namespace QuameRex.Tests
         }
 
         [Fact]
-        public void J5_NoStoragesGoesBackToPageTwo()
+        public void NoStoragesGoesBackToPageTwo()
         {
             using (var server = new ValviraServerProcess())
             using (var wizard = new WizardDriver())
@@ -151,7 +151,7 @@ namespace QuameRex.Tests
         }
 
         [Fact]
-        public void J6_AdvancedSettingsOpensTheStoragePage()
+        public void AdvancedSettingsOpensTheStoragePage()
         {
             using (var server = new ValviraServerProcess())
             using (var wizard = new WizardDriver())
@@ -165,7 +165,7 @@ namespace QuameRex.Tests
         }
 
         [Fact]
-        public void J7_FinishWritesConfigAndRestartsTheService()
+        public void FinishWritesConfigAndRestartsTheService()
         {
             string backups = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Evsaria/ValviraStorageGateway/Data/ConfigBackups");
             using (var server = new ValviraServerProcess())
@@ -202,7 +202,7 @@ namespace QuameRex.Tests
         [Theory]
         [InlineData("power-user", true)]
         [InlineData("someone-else", false)]
-        public void J7_ConfiguredAppIsKeptOnlyForTheSignedInUser(string defaultUser, bool kept)
+        public void ConfiguredAppIsKeptOnlyForTheSignedInUser(string defaultUser, bool kept)
         {
             using (var server = new ValviraServerProcess())
             using (var wizard = new WizardDriver())
@@ -221,7 +221,7 @@ namespace QuameRex.Tests
         }
 
         [Fact]
-        public void J8_ClosingBeforeFinishDeletesTheStorage()
+        public void ClosingBeforeFinishDeletesTheStorage()
         {
             using (var server = new ValviraServerProcess())
             using (var wizard = new WizardDriver())
@@ -235,7 +235,7 @@ namespace QuameRex.Tests
         }
 
         [Fact]
-        public void J9_LinkInTheMessageOpensTheBrowser()
+        public void LinkInTheMessageOpensTheBrowser()
         {
             using (var server = new ValviraServerProcess())
             using (var wizard = new WizardDriver())
